@@ -1,0 +1,13 @@
+namespace BrataRen.CityMerge
+{
+    public enum BetterCrateType
+    {
+        Normal,
+        TierOne,
+        TierTwo,
+        TierThree,
+        TierFour,
+        TierFive,
+        TierSix
+    }
+}

@@ -1,0 +1,10 @@
+namespace BrataRen.CityMerge.MiniGames
+{
+    public enum WinterChestState
+    {
+        None,
+        Bronze,
+        Silver,
+        Gold
+    }
+}

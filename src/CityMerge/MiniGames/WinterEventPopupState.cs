@@ -1,0 +1,9 @@
+namespace BrataRen.CityMerge.MiniGames
+{
+    public enum WinterEventPopupState
+    {
+        EventStart,
+        EventRunning,
+        EventEnd
+    }
+}

@@ -134,8 +134,7 @@ public class GameDataContext : Context
 
     private DataProvider DataProvider
     {
-        // Resolved lazily from the service locator on first use, then cached. Code reading
-        // _dataProvider directly depends on this having run first.
+        // Resolved lazily from the service locator on first use, then cached.
         get { return _dataProvider ?? (_dataProvider = ServiceLocator.Instance.GetService<DataProvider>()); }
     }
 
@@ -362,10 +361,8 @@ public class GameDataContext : Context
 
     public double GetCurrPlayerSoftCurrency(WorldType worldType)
     {
-        // This reads the private field directly, not the lazy DataProvider property, so it relies
-        // on something having already initialised _dataProvider.
         var playerDataContext =
-            _dataProvider.GetSingleData<PlayerData>("Data/defaultPlayerData");
+            DataProvider.GetSingleData<PlayerData>("Data/defaultPlayerData");
         return playerDataContext.NewWorldData[(int) worldType].Currency;
     }
     
@@ -777,7 +774,7 @@ public class GameDataContext : Context
         }
 
         //remove stuff according to player level and upgrade stuff 
-        if (_dataProvider.GetRealPlayerLevel(WorldType.First) < 7)
+        if (DataProvider.GetRealPlayerLevel(WorldType.First) < 7)
         {
             if (DataProvider.HasPurchasedTierTwoBetterCratesIncrease())
             {
@@ -789,14 +786,14 @@ public class GameDataContext : Context
         }
         else
         {
-            if (_dataProvider.GetRealPlayerLevel(WorldType.First) < 8)
+            if (DataProvider.GetRealPlayerLevel(WorldType.First) < 8)
             {
                 if (DataProvider.HasPurchasedTierTwoBetterCratesIncrease())
                 {
                     items.RemoveAt(2);
                 }
 
-                if (_dataProvider.HasPurchasedMoreMystery())
+                if (DataProvider.HasPurchasedMoreMystery())
                 {
                     items.RemoveAt(1);
                 }
@@ -809,11 +806,11 @@ public class GameDataContext : Context
                 for (var i = items.Count - 1; i >= 0; i--)
                 {
                     var item = items[i];
-                    if (item.id == "permanent_mystery_chance" && _dataProvider.HasPurchasedMoreMystery())
+                    if (item.id == "permanent_mystery_chance" && DataProvider.HasPurchasedMoreMystery())
                     {
                         items.RemoveAt(i);
                     }
-                    else if (item.id == "permanent_crate_2x" && _dataProvider.HasPurchasedDropIncrease())
+                    else if (item.id == "permanent_crate_2x" && DataProvider.HasPurchasedDropIncrease())
                     {
                         items.RemoveAt(i);
                     }
@@ -823,9 +820,9 @@ public class GameDataContext : Context
 
         // Above level 4, only the next crate-tier upgrade stays in the list. The switch maps the
         // current tier to the one item id kept, and at TierSix every tier item is removed.
-        if (_dataProvider.GetRealPlayerLevel(WorldType.First) > 4)
+        if (DataProvider.GetRealPlayerLevel(WorldType.First) > 4)
         {
-            var betterCrateType = _dataProvider.GetSingleData<PlayerData>("Data/defaultPlayerData")
+            var betterCrateType = DataProvider.GetSingleData<PlayerData>("Data/defaultPlayerData")
                 .BetterCrateType;
 
 
@@ -928,7 +925,7 @@ public class GameDataContext : Context
     public void UpdateRemoveAdsText()
     {
         // this is the text above shop toggle. say,Converted or Convert ADS.
-        SetValue(REMOVEADS_TEXT_ACTIVE, !_dataProvider.IsRemoveAds());
+        SetValue(REMOVEADS_TEXT_ACTIVE, !DataProvider.IsRemoveAds());
     }
 
     /// <summary>
@@ -976,7 +973,7 @@ public class GameDataContext : Context
 
     public void UpdateSettingsMusicSoundButtons()
     {
-        var playerD = _dataProvider.GetSingleData<PlayerData>("Data/defaultPlayerData");
+        var playerD = DataProvider.GetSingleData<PlayerData>("Data/defaultPlayerData");
 
         var greenColor = new Color32(55, 177, 102, 255);
         var greyColor = new Color32(109,120,113,255);
@@ -1002,8 +999,8 @@ public class GameDataContext : Context
     public bool UpdateShopButton()
     {
         var active = true;
-        var betterCrateType = _dataProvider.GetSingleData<PlayerData>("Data/defaultPlayerData").BetterCrateType;
-        int currLevel = _dataProvider.GetRealPlayerLevel(WorldType.First);
+        var betterCrateType = DataProvider.GetSingleData<PlayerData>("Data/defaultPlayerData").BetterCrateType;
+        int currLevel = DataProvider.GetRealPlayerLevel(WorldType.First);
 
         // The shop button stays hidden below level 5. After that it stays visible until the top
         // crate tier is owned. Beyond that point it is kept only while the extra-mystery purchase
@@ -1019,12 +1016,12 @@ public class GameDataContext : Context
             {
                 if (currLevel >= 7)
                 {
-                    active = !_dataProvider.HasPurchasedMoreMystery();
+                    active = !DataProvider.HasPurchasedMoreMystery();
                 }
 
                 if (!active && currLevel >= 8)
                 {
-                    active = !_dataProvider.HasPurchasedDropIncrease();
+                    active = !DataProvider.HasPurchasedDropIncrease();
                 }
             }
         }
@@ -1041,8 +1038,8 @@ public class GameDataContext : Context
     {
         bool active = false;
         IDataStore dataStore = ServiceLocator.Instance.GetService<IDataStore>();
-        if (_dataProvider.GetRealPlayerLevel(WorldType.First) < 5 
-            && !_dataProvider.IsRemoveAds()
+        if (DataProvider.GetRealPlayerLevel(WorldType.First) < 5 
+            && !DataProvider.IsRemoveAds()
             && dataStore.GetBool("Shop"))
         {
             active = true;
@@ -1238,7 +1235,7 @@ public class GameDataContext : Context
         // Reads the second area's config, not the cached "Data/gameConfig" one.
         var gameConfig = DataProvider.GetSingleData<GameConfig>("Data/second_world_data");
         var slowTime = gameConfig.crateSpawnTime;
-        if (_dataProvider.HasPurchasedDropIncrease())
+        if (DataProvider.HasPurchasedDropIncrease())
         {
             // The drop-increase purchase halves the base time, and the faster option halves it
             // again. A base of 60 becomes 30 slow and 15 fast.
@@ -1526,11 +1523,11 @@ public class GameDataContext : Context
     public void SetStarterpackButtonImageState()
     {
         var playerData = DataProvider.GetSingleData<PlayerData>("Data/defaultPlayerData");
-        int currLevel = _dataProvider.GetRealPlayerLevel(WorldType.First);
+        int currLevel = DataProvider.GetRealPlayerLevel(WorldType.First);
         bool canShowSunset = currLevel >= World.SunsetWorldActivationLevel;
         bool canShowWinter = currLevel >= World.WinterWorldActivationLevel;
         bool hasItem = playerData.BetterCrateType > BetterCrateType.TierOne;
-        bool canShowAds = !_dataProvider.IsRemoveAds();
+        bool canShowAds = !DataProvider.IsRemoveAds();
         // The image state name is built by appending parts in a fixed order, for example
         // "coinBucksAdsCrate". The order must match the state names expected by the bound view.
         string buttonState = "coin";
@@ -1557,9 +1554,9 @@ public class GameDataContext : Context
     }
     public void UpdateStarterpackPopup(string titleText)
     {
-        var playerData = _dataProvider.GetSingleData<PlayerData>("Data/defaultPlayerData");
-        int currLevel = _dataProvider.GetRealPlayerLevel(WorldType.First);
-        bool removeAds = _dataProvider.IsRemoveAds();
+        var playerData = DataProvider.GetSingleData<PlayerData>("Data/defaultPlayerData");
+        int currLevel = DataProvider.GetRealPlayerLevel(WorldType.First);
+        bool removeAds = DataProvider.IsRemoveAds();
         bool canShowSunset = currLevel >= World.SunsetWorldActivationLevel;
         bool canShowWinter = currLevel >= World.WinterWorldActivationLevel;
 

@@ -982,9 +982,8 @@ public class GameDataContext : Context
 
         var musicColor = playerD.MusicEnabled ? greenColor : greyColor;
         var soundColor = playerD.AudioEnabled ? greenColor : greyColor;
-        // The OFF label is written with a zero digit.
-        var musicValue = playerD.MusicEnabled ? "ON" : "0FF";
-        var soundValue = playerD.AudioEnabled ? "ON" : "0FF";
+        var musicValue = playerD.MusicEnabled ? "ON" : "OFF";
+        var soundValue = playerD.AudioEnabled ? "ON" : "OFF";
         
         
         SetValue(UI_SETTINGS_SOUND_IMAGE, soundColor);

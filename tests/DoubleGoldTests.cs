@@ -8,9 +8,6 @@ namespace CityMerge.Tests
 {
     public class DoubleGoldTests : GameTest
     {
-        private static readonly Color32 Green = new Color32(3, 202, 46, 255);
-        private static readonly Color32 Red = new Color32(144, 29, 68, 255);
-
         [Fact]
         public void GoldPerSecondIsGreenWhileTheWorldsBoostRunsAndHalvedWithoutIt()
         {

@@ -21,6 +21,10 @@ namespace CityMerge.Tests
     {
         protected static readonly GameController Controller;
 
+        // The timers' colours while running and when stopped.
+        protected static readonly Color32 Green = new Color32(3, 202, 46, 255);
+        protected static readonly Color32 Red = new Color32(144, 29, 68, 255);
+
         static GameTest()
         {
             Controller = Example.Program.BuildScene();

@@ -10,7 +10,7 @@ namespace BrataRen.CityMerge.Data
         /// <summary>
         /// One entry per world, indexed by (int)WorldType.
         /// </summary>
-        public NewWorldData[] NewWorldData = new NewWorldData[3];
+        public NewWorldData[] NewWorldData;
 
         public BetterCrateType BetterCrateType;
         public bool MusicEnabled;

@@ -834,6 +834,7 @@ public class GameDataContext : Context
                     switch (betterCrateType)
                     {
                         case BetterCrateType.Normal:
+                        case BetterCrateType.TierOne:
                             if (item.id != "permanent_crate_tier2")
                             {
                                 items.RemoveAt(i);
@@ -868,8 +869,8 @@ public class GameDataContext : Context
                             items.RemoveAt(i);
                             break;
                         default:
-                            // Any BetterCrateType not listed, for example TierOne, throws here as
-                            // soon as a tier item is present.
+                            // Any BetterCrateType not listed throws here as soon as a tier item is
+                            // present.
                             throw new ArgumentOutOfRangeException();
                     }
                 }

@@ -41,6 +41,7 @@ namespace CityMerge.Tests
 
         [Theory]
         [InlineData(0, BetterCrateType.Normal, "permanent_crate_tier2", "permanent_crate_tier3,permanent_crate_tier4,permanent_crate_tier5,permanent_crate_tier6", "fourcurrency")]
+        [InlineData(4, BetterCrateType.TierOne, "", "permanent_crate_tier2", "onecurrency")]
         [InlineData(6, BetterCrateType.TierTwo, "permanent_mystery_chance,permanent_crate_tier2", "permanent_crate_tier3", "onecurrency")]
         [InlineData(8, BetterCrateType.TierFive, "permanent_crate_2x", "permanent_mystery_chance,permanent_crate_tier6", "twocurrency")]
         [InlineData(8, BetterCrateType.TierSix, "permanent_crate_2x,permanent_mystery_chance", "", "onecurrency")]

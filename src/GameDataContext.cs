@@ -767,10 +767,6 @@ public class GameDataContext : Context
                     item.isPurchased = DataProvider.HasPurchasedTierSixBetterCratesIncrease();
                     break;
             }
-
-            // States are keyed by the index in the unfiltered list. After the removals below,
-            // indexes shift, so these paths can refer to different items than the reloaded list.
-            SetValue(CURRENCY_STORE_ITEM_LIST_KEY + "." + items.IndexOf(item) + ".state", "notPurchased");
         }
 
         //remove stuff according to player level and upgrade stuff 
@@ -879,6 +875,12 @@ public class GameDataContext : Context
 
         var arrayPath = LoadObjectListIntoContext(items.ConvertAll(item => (object) item),
             CURRENCY_STORE_ITEM_LIST_KEY);
+
+        // States are keyed by the index in the filtered list, the one loaded above.
+        foreach (var item in items.FindAll(o => o.isIAP))
+        {
+            SetValue(CURRENCY_STORE_ITEM_LIST_KEY + "." + items.IndexOf(item) + ".state", "notPurchased");
+        }
 
         // UpdateShopButton returns true when the button's visibility changed. That forces the "new
         // item" badge on.

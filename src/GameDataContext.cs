@@ -500,9 +500,8 @@ public class GameDataContext : Context
                 float priceofBuilding = DataProvider.GetPurchaseCostOfBuildingId(building.id);
                 if (priceofBuilding > 0)
                 {
-                    string abbreviation = string.Empty;
                     double shopCost = priceofBuilding;
-                    abbreviation = Utils.GetFormattedValue(priceofBuilding, ref shopCost);
+                    string abbreviation = Utils.GetFormattedValue(priceofBuilding, ref shopCost);
                     
                     SetValue(SHOP_BUILDING_LIST_KEY + "." + i + ".shopCost",
                         shopCost.ToString("#.##") + abbreviation);
@@ -674,7 +673,6 @@ public class GameDataContext : Context
         var purchasable = DataProvider.GetAllPurchasableBuildingsOfType(type);
         if (purchasable.Count > 0)
         {
-            int i = 0;
             foreach (BuildingVO building in purchasable)
             {
                 float priceofBuilding = DataProvider.GetPurchaseCostOfBuildingId(building.id);
@@ -688,8 +686,6 @@ public class GameDataContext : Context
                     SetValue("shop.has" + type.ToString(), true);
                     break;
                 }
-
-                i++;
             }
         }
     }
@@ -732,7 +728,6 @@ public class GameDataContext : Context
     {
         var storeList = DataProvider.GetSingleData<StoreData>("Data/shop_data");
         var items = storeList.root.FindAll(o => o.includeInStore);
-        var dataStore = ServiceLocator.Instance.GetService<IDataStore>();
         UpdateRemoveAdsText();
         
         foreach (var item in items)
@@ -1062,7 +1057,7 @@ public class GameDataContext : Context
             // tier is at most TierOne.
             active = (playerData.StarterPackData.State == StarterPackState.LastChance || 
                       playerData.StarterPackData.State == StarterPackState.Started) &&
-                     (int)playerData.BetterCrateType <= (int)BetterCrateType.TierOne;
+                     playerData.BetterCrateType <= BetterCrateType.TierOne;
         }
       
         if (active)

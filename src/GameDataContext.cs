@@ -1092,11 +1092,10 @@ public class GameDataContext : Context
     {
         var mysteryBoxVo = DataProvider.GetMysteryBoxDataOfType(DataProvider.GIFT_BOX_SHOP_ID);
         LoadObjectIntoContext("mysteryBox", mysteryBoxVo);
-        // The flag is true when the box is unlocked, above level 4. The name of the variable is
-        // the inverse of its value.
-        var mysteryBoxLocked = DataProvider.GetRealPlayerLevel(World.ActiveWorld) > 4;
+        // The flag is true when the box is unlocked, above level 4.
+        var mysteryBoxUnlocked = DataProvider.GetRealPlayerLevel(World.ActiveWorld) > 4;
         SetValue("mysteryBox.mysteryBoxLocked",
-            mysteryBoxLocked ? "mysteryBoxUnlocked" : "mysteryBoxLocked");
+            mysteryBoxUnlocked ? "mysteryBoxUnlocked" : "mysteryBoxLocked");
     }
 
     public void SetDiscroveredBuilding(Sprite sprite, string name)
@@ -1268,31 +1267,31 @@ public class GameDataContext : Context
 
     public void UpdateSunsetCrateTimerColor(bool value)
     {
-        var doublegoldcolor = new Color32(3, 202, 46, 255);
-        var doublegoldcolordrop = new Color32(0, 83, 17, 255);
+        var buttonColor = new Color32(3, 202, 46, 255);
+        var buttonColorDrop = new Color32(0, 83, 17, 255);
 
         if (!value)
         {
-            doublegoldcolor = new Color32(144, 29, 68, 255);
-            doublegoldcolordrop = new Color32(65, 8, 29, 255);
+            buttonColor = new Color32(144, 29, 68, 255);
+            buttonColorDrop = new Color32(65, 8, 29, 255);
         }
 
-        SetValue(SUNSET_CRATE_TIMER_BUTTON_COLOR, doublegoldcolor);
-        SetValue(SUNSET_CRATE_TIMER_BUTTON_COLOR_DROP, doublegoldcolordrop);
+        SetValue(SUNSET_CRATE_TIMER_BUTTON_COLOR, buttonColor);
+        SetValue(SUNSET_CRATE_TIMER_BUTTON_COLOR_DROP, buttonColorDrop);
     }
     public void UpdateWinterCrateTimerColor(bool value)
     {
-        var doublegoldcolor = new Color32(3, 202, 46, 255);
-        var doublegoldcolordrop = new Color32(0, 83, 17, 255);
+        var buttonColor = new Color32(3, 202, 46, 255);
+        var buttonColorDrop = new Color32(0, 83, 17, 255);
 
         if (!value)
         {
-            doublegoldcolor = new Color32(144, 29, 68, 255);
-            doublegoldcolordrop = new Color32(65, 8, 29, 255);
+            buttonColor = new Color32(144, 29, 68, 255);
+            buttonColorDrop = new Color32(65, 8, 29, 255);
         }
 
-        SetValue(WINTER_CRATE_TIMER_BUTTON_COLOR, doublegoldcolor);
-        SetValue(WINTER_CRATE_TIMER_BUTTON_COLOR_DROP, doublegoldcolordrop);
+        SetValue(WINTER_CRATE_TIMER_BUTTON_COLOR, buttonColor);
+        SetValue(WINTER_CRATE_TIMER_BUTTON_COLOR_DROP, buttonColorDrop);
     }
 
     public void UpdateTopBarPosition(bool value)
@@ -1414,7 +1413,7 @@ public class GameDataContext : Context
         {
             var startTransform =
                 GameObject.FindGameObjectWithTag(floatingBonusObjectName).transform;
-            GameObject xpFX = ServiceLocator.Instance.GetService<PoolProvider>()
+            GameObject floatingBonusFX = ServiceLocator.Instance.GetService<PoolProvider>()
                 .RequestGameObject("floatingBonusFX");
             GameObject fx = ServiceLocator.Instance.GetService<PoolProvider>()
                 .RequestGameObject("mergeFX");
@@ -1424,12 +1423,12 @@ public class GameDataContext : Context
             // Puts the effect one unit in front of the camera on z so it is drawn in front of the
             // scene.
             fxPosition.z = Camera.main.transform.position.z + 1;
-            xpFX.transform.position = fxPosition;
+            floatingBonusFX.transform.position = fxPosition;
             // Scales with the orthographic size so the effect keeps the same on-screen size at any
             // zoom.
-            xpFX.transform.localScale = Vector3.one / 10 * Camera.main.orthographicSize;
+            floatingBonusFX.transform.localScale = Vector3.one / 10 * Camera.main.orthographicSize;
 
-            var floatingText = xpFX.GetComponent<FloatingGameObject>();
+            var floatingText = floatingBonusFX.GetComponent<FloatingGameObject>();
             double originalValue = GetTotalEarnedCoin();
             double value = GetTotalEarnedCoin();
             string abbreviation = Utils.GetFormattedValue(originalValue, ref value);
@@ -1447,19 +1446,19 @@ public class GameDataContext : Context
             fx.transform.localScale = Vector3.one / 10f * Camera.main.orthographicSize;
 
             float movementTime = 1f;
-            var xpFxVfx = ServiceLocator.Instance.GetService<PoolProvider>()
+            var currencyFX = ServiceLocator.Instance.GetService<PoolProvider>()
                 .RequestGameObject(fxTag);
 
-            xpFxVfx.transform.position = pos;
-            xpFxVfx.transform.localScale = Vector3.one / 8 * Camera.main.orthographicSize;
+            currencyFX.transform.position = pos;
+            currencyFX.transform.localScale = Vector3.one / 8 * Camera.main.orthographicSize;
 
             // The particle travels to the counter in movementTime. It then waits the same time
             // again before being returned by deactivation, so its trail can finish.
-            LeanTween.move(xpFxVfx, icon.transform.position, movementTime).setOnComplete(() =>
+            LeanTween.move(currencyFX, icon.transform.position, movementTime).setOnComplete(() =>
             {
                 LeanTween.delayedCall(movementTime, () =>
                 {
-                    xpFxVfx.SetActive(false);
+                    currencyFX.SetActive(false);
                 });
             });
             // When the particle arrives, the counter pulses to double size and back over 0.3 s.
@@ -1595,9 +1594,9 @@ public class GameDataContext : Context
 
         var greenlandValue = greenlandConversion;
         var greenlandValueAbbr = Utils.GetFormattedValue(greenlandConversion, ref greenlandValue);
-        var greenlanguageFormat = greenlandValue >= 1000 ? "{0:F2}{1}" : "{0}{1}";
+        var greenlandFormat = greenlandValue >= 1000 ? "{0:F2}{1}" : "{0}{1}";
         var color = "#545E66FF";
-        var greenlandTextValue = $"<color={color}>{string.Format(greenlanguageFormat, greenlandValue.ToString("#.##"), greenlandValueAbbr)}</color>";
+        var greenlandTextValue = $"<color={color}>{string.Format(greenlandFormat, greenlandValue.ToString("#.##"), greenlandValueAbbr)}</color>";
 
         var sunsetValue = sunsetConversion;
         var sunsetValueAbbr = Utils.GetFormattedValue(sunsetConversion, ref sunsetValue);
